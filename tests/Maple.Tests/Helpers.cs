@@ -100,6 +100,33 @@ namespace Maple.Tests
 		}
 
 		/// <summary>
+		/// Clicks a menu item of the form.
+		/// </summary>
+		public static void Menu(object form, string item)
+		{
+			Get<MenuItem>(form, item).PerformClick();
+		}
+
+		/// <summary>
+		/// Answers the open or save file dialog (a form of Mono's own) with the path.
+		/// </summary>
+		public static void AnswerFileDialog(string path)
+		{
+			Form dialog = null;
+			foreach (Form form in OpenFormsArray())
+			{
+				if (form.Modal) dialog = form;
+			}
+			Control fileName = null;
+			foreach (Control control in dialog.Controls)
+			{
+				if (control.GetType() == typeof(ComboBox)) fileName = control;
+			}
+			fileName.Text = path;
+			dialog.AcceptButton.PerformClick();
+		}
+
+		/// <summary>
 		/// The last open form of the type.
 		/// </summary>
 		public static T Open<T>() where T : Form
@@ -148,7 +175,7 @@ namespace Maple.Tests
 					{
 						if (failure == null) failure = x;
 						queue.Clear();
-						foreach (Form form in new List<Form>(OpenFormsArray()))
+						foreach (Form form in OpenFormsArray())
 						{
 							if (form.Modal || form is MapleMDI) form.Close();
 						}
@@ -174,6 +201,35 @@ namespace Maple.Tests
 			List<Form> forms = new List<Form>();
 			foreach (Form form in Application.OpenForms) forms.Add(form);
 			return forms.ToArray();
+		}
+	}
+
+	/// <summary>
+	/// A test with Maple started and its main window shown, as MapleApp.Main does, with default
+	/// settings; the window is closed and the application ended afterwards.
+	/// </summary>
+	public abstract class WindowTest : IDisposable
+	{
+		protected MapleMDI mMdi;
+
+		protected WindowTest()
+		{
+			File.Delete(Helpers.ConfigFile);
+			Helpers.StartApp();
+			mMdi = new MapleMDI();
+			mMdi.ReflectDbChanged();
+			mMdi.Show();
+		}
+
+		protected DataBase DB
+		{
+			get { return MapleApp.TheApp.DB; }
+		}
+
+		public void Dispose()
+		{
+			mMdi.Close();
+			Helpers.QuitApp();
 		}
 	}
 }
