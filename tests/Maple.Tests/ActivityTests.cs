@@ -140,17 +140,16 @@ namespace Maple.Tests
 
 			DateTimePicker from = Helpers.Get<DateTimePicker>(window, "dtRangeFrom");
 			DateTimePicker to = Helpers.Get<DateTimePicker>(window, "dtRangeTo");
-			from.Value = March(4, 0, 0);
 			from.Checked = true;
-			to.Value = March(5, 0, 0);
+			from.Value = March(4, 0, 0);
 			to.Checked = true;
-			Helpers.Call(window, "dtRangeTo_ValueChanged", null, EventArgs.Empty);
+			to.Value = March(5, 0, 0);
 			Assert.Equal("1", Text(window, "tbSessionsThis"));
 			Assert.Equal("1", Text(window, "tbSessionsGlobal"));
 			Assert.Equal("00:30:00", Text(window, "tbTotalTimeGlobal"));
 
 			DB.UpdateProject(mProject, "Alpha", "first", true);
-			Assert.Equal(0, tree.Nodes[0].Nodes.Count);
+			Assert.Empty(tree.Nodes[0].Nodes);
 			Helpers.Menu(window, "menuItemArchival");
 			Assert.Equal("Alpha", tree.Nodes[0].Nodes[0].Text);
 		}

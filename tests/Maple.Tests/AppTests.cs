@@ -43,7 +43,7 @@ namespace Maple.Tests
 			Assert.True(Helpers.Get<MenuItem>(mMdi, "menuTopMaple").Enabled);
 			Assert.True(Helpers.Get<ToolBarButton>(mMdi, "tbbProjects").Enabled);
 			Assert.Equal(path, MapleApp.TheApp.Settings.LastDbUsed);
-			Assert.Equal(0, DB.GetViewProjects(true).Count);
+			Assert.Empty(DB.GetViewProjects(true));
 		}
 
 		[Fact]

@@ -53,7 +53,7 @@ namespace Maple.Tests
 			Helpers.Menu(mMdi, "menuItemProjects");
 			FrmProjects window = Helpers.Open<FrmProjects>();
 			ListView list = Helpers.Get<ListView>(window, "lvProjects");
-			Assert.Equal(0, list.Items.Count);
+			Assert.Empty(list.Items);
 
 			bool refused = false;
 			Helpers.Modal(() => Helpers.Menu(window, "menuItemCreateProject"),
@@ -61,7 +61,7 @@ namespace Maple.Tests
 				delegate { refused = Helpers.MessageBox() != null; Helpers.MessageBox().Close(); },
 				Answer<FrmCreateProject>("Alpha", "first"));
 			Assert.True(refused);
-			Assert.Equal(1, list.Items.Count);
+			Assert.Single(list.Items);
 			Assert.True(list.Items[0].Selected);
 			Assert.Equal("Alpha", list.Items[0].Text);
 			Assert.Equal("first", list.Items[0].SubItems[1].Text);
@@ -75,7 +75,7 @@ namespace Maple.Tests
 				Helpers.Get<TextBox>(info, "tbName").Text = "Alpha 2";
 				Helpers.Click(info, "btnOK");
 			});
-			Assert.Equal(0, list.Items.Count);
+			Assert.Empty(list.Items);
 
 			Helpers.Menu(window, "menuItemArchival");
 			Assert.Equal(new string[] { "Alpha 2", "Old" }, new string[] { list.Items[0].Text, list.Items[1].Text });
