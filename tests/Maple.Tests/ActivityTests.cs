@@ -60,13 +60,24 @@ namespace Maple.Tests
 			Assert.Equal(1, summary.mnSessions);
 			Assert.Equal(TimeSpan.FromMinutes(90), summary.taskDuration);
 			Assert.Null(DB.GetRunningActivity());
+		}
 
+		[Fact]
+		public void OnAllProjectsTheTaskAndActivityDialogsAskForATaskInstead()
+		{
 			Helpers.Menu(mMdi, "menuItemReports");
 			FrmStatistics statistics = Helpers.Open<FrmStatistics>();
-			bool told = false;
-			Helpers.Modal(() => Helpers.Menu(statistics, "menuItemCreateActivity"),
-				delegate { told = Helpers.MessageBox() != null && Helpers.Open<FrmCreateChangeActivity>() == null; Helpers.MessageBox().Close(); });
-			Assert.True(told);
+			foreach (string item in new string[] { "menuItemCreateActivity", "menuItemCreateTask", "menuItemChangeTask" })
+			{
+				bool told = false;
+				Helpers.Modal(() => Helpers.Menu(statistics, item), delegate
+				{
+					told = Helpers.MessageBox() != null && Helpers.Open<FrmCreateChangeActivity>() == null && Helpers.Open<FrmCreateProject>() == null;
+					Helpers.MessageBox().Close();
+				});
+				Assert.True(told, item);
+			}
+			Assert.Equal(2, DB.GetChildTasks(-1, true).Length + DB.GetChildTasks(mRoot.TSK_ID, true).Length);
 		}
 
 		[Fact]
