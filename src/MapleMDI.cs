@@ -179,7 +179,7 @@ namespace Maple
 			// 
 			this.mnFileOpenDb.Index = 1;
 			this.mnFileOpenDb.Shortcut = System.Windows.Forms.Shortcut.CtrlO;
-			this.mnFileOpenDb.Text = "&Open datatabase ...";
+			this.mnFileOpenDb.Text = "&Open database ...";
 			this.mnFileOpenDb.Click += new System.EventHandler(this.mnFileOpenDb_Click);
 			// 
 			// menuItem2
