@@ -87,14 +87,9 @@ namespace Maple
 		public void AddProject()
 		{
 			MapleDataSet.T_PROJECTSRow project = FrmCreateProject.CreateOneProject(mForm);
-			if (project == null) return;
-			foreach (ListViewItem item in mListView.Items)
+			if (project != null)
 			{
-				if (item.Tag == project)
-				{
-					item.Selected = true;
-					item.EnsureVisible();
-				}
+				SelectProject(project);
 			}
 		}
 
@@ -135,14 +130,27 @@ namespace Maple
 			{
 				AddProject((MapleDataSet.T_PROJECTSRow)rowView.Row);
 			}
-			foreach (ListViewItem item in mListView.Items)
-			{
-				item.Selected = (item.Tag == selected);
-			}
-			if (!IsProjectSelected && mListView.Items.Count > 0)
+			if (!SelectProject(selected) && mListView.Items.Count > 0)
 			{
 				mListView.Items[0].Selected = true;
 			}
+		}
+
+		/// <summary>
+		/// Selects the project's item; false when the project is not in the list.
+		/// </summary>
+		private bool SelectProject(MapleDataSet.T_PROJECTSRow project)
+		{
+			foreach (ListViewItem item in mListView.Items)
+			{
+				if (item.Tag == project)
+				{
+					item.Selected = true;
+					item.EnsureVisible();
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private void ShowProject(ListViewItem item)
