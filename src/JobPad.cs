@@ -47,8 +47,7 @@ namespace Maple
 			if (disposing)
 			{
 				gSingleton = null;
-				if (gButton != null)
-					gButton.Pushed = false;
+				gButton.Pushed = false;
 				MapleApp.TheApp.DB.ActivitiesChanged -= new ActivitiesChangedEventHandler(DB_ActivitiesChanged);
 				if (components != null)
 					components.Dispose();
