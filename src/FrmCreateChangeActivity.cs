@@ -145,7 +145,7 @@ namespace Maple
 		/// </summary>
 		public static void Create(Form owner, MapleDataSet.T_TASKSRow task)
 		{
-			if (task.TSK_ID == -1)
+			if (task == null || task.TSK_ID == -1)
 			{
 				MessageBox.Show(owner, "Please choose a task first.", "Create Activity");
 				return;

@@ -18,7 +18,7 @@ namespace Maple
 		/// </summary>
 		public static void CreateOneTask(Form owner, MapleDataSet.T_TASKSRow parent)
 		{
-			if (parent.TSK_ID == -1)
+			if (parent == null || parent.TSK_ID == -1)
 			{
 				MessageBox.Show(owner, "Please choose a project or a task first.", "Create Task");
 				return;

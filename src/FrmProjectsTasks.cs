@@ -487,9 +487,10 @@ public class FrmProjectsTasks : System.Windows.Forms.Form
 
     private void menuItemStartTask_Click(object sender, System.EventArgs e)
     {
-        // The menu entry is enabled only when a task is selected, so SelectedTaskRow is expected
-        // to be non-null here.
-        MapleApp.TheApp.DB.StartNewTaskQuick( mTaskManager.SelectedTaskRow.TSK_ID );
+        // The context menu enables the entry only when a task is selected; the merged menu under
+        // Mono does not, so nothing is started without one.
+        if (mTaskManager.SelectedTaskRow != null)
+            MapleApp.TheApp.DB.StartNewTaskQuick( mTaskManager.SelectedTaskRow.TSK_ID );
     }
 
 }

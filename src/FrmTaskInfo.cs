@@ -18,7 +18,7 @@ namespace Maple
 		/// </summary>
 		public static void EditOneTask(Form owner, MapleDataSet.T_TASKSRow task)
 		{
-			if (task.TSK_ID == -1)
+			if (task == null || task.TSK_ID == -1)
 			{
 				MessageBox.Show(owner, "Please choose a project or a task first.", "Change Task");
 				return;
