@@ -30,6 +30,7 @@ namespace Maple
 			InitializeComponent();
 
 			MapleApp.TheApp.DB.ActivitiesChanged += new ActivitiesChangedEventHandler(DB_ActivitiesChanged);
+			MapleApp.TheApp.DB.ProjectsTasksChanged += new ProjectsTasksChangedEventHandler(LoadData);
 		}
 
 		/// <summary>
@@ -41,6 +42,7 @@ namespace Maple
 			{
 				gSingleton = null;
 				MapleApp.TheApp.DB.ActivitiesChanged -= new ActivitiesChangedEventHandler(DB_ActivitiesChanged);
+				MapleApp.TheApp.DB.ProjectsTasksChanged -= new ProjectsTasksChangedEventHandler(LoadData);
 				if (components != null)
 					components.Dispose();
 			}
