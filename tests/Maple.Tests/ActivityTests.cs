@@ -63,21 +63,33 @@ namespace Maple.Tests
 		}
 
 		[Fact]
-		public void OnAllProjectsTheTaskAndActivityDialogsAskForATaskInstead()
+		public void OnAllProjectsOrWithNoTaskTheTaskAndActivityDialogsAskForATaskInstead()
 		{
 			Helpers.Menu(mMdi, "menuItemReports");
-			FrmStatistics statistics = Helpers.Open<FrmStatistics>();
-			foreach (string item in new string[] { "menuItemCreateActivity", "menuItemCreateTask", "menuItemChangeTask" })
+			AskForATask(Helpers.Open<FrmStatistics>(), "menuItemCreateActivity", "menuItemCreateTask", "menuItemChangeTask", "menuItemChangeProject");
+			Assert.Equal(2, DB.GetChildTasks(-1, true).Length + DB.GetChildTasks(mRoot.TSK_ID, true).Length);
+
+			Helpers.NewDatabase(true);
+			Helpers.Menu(mMdi, "menuItemProjectsTasks");
+			FrmProjectsTasks window = Helpers.Open<FrmProjectsTasks>();
+			AskForATask(window, "menuItemCreateActivity", "menuItemCreateTask", "menuItemChangeTask");
+			Helpers.Menu(window, "menuItemStartTask");
+			Assert.Null(DB.GetRunningActivity());
+			Assert.Same(window, Helpers.Open<FrmProjectsTasks>());
+		}
+
+		private static void AskForATask(Form window, params string[] items)
+		{
+			foreach (string item in items)
 			{
 				bool told = false;
-				Helpers.Modal(() => Helpers.Menu(statistics, item), delegate
+				Helpers.Modal(() => Helpers.Menu(window, item), delegate
 				{
 					told = Helpers.MessageBox() != null && Helpers.Open<FrmCreateChangeActivity>() == null && Helpers.Open<FrmCreateProject>() == null;
 					Helpers.MessageBox().Close();
 				});
 				Assert.True(told, item);
 			}
-			Assert.Equal(2, DB.GetChildTasks(-1, true).Length + DB.GetChildTasks(mRoot.TSK_ID, true).Length);
 		}
 
 		[Fact]
@@ -127,6 +139,11 @@ namespace Maple.Tests
 			Assert.Equal("", list.Items[0].SubItems[3].Text);
 			DB.StopActivity();
 			Assert.NotEqual("", list.Items[0].SubItems[3].Text);
+
+			DB.UpdateTask(mDesign, "Design v2", "");
+			DB.UpdateProject(mProject, "Beta", "first", false);
+			Assert.Equal("Beta", list.Items[0].Text);
+			Assert.Equal("Design v2", list.Items[0].SubItems[1].Text);
 		}
 
 		[Fact]
