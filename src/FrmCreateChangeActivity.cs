@@ -145,11 +145,7 @@ namespace Maple
 		/// </summary>
 		public static void Create(Form owner, MapleDataSet.T_TASKSRow task)
 		{
-			if (task == null || task.TSK_ID == -1)
-			{
-				MessageBox.Show(owner, "Please choose a task first.", "Create Activity");
-				return;
-			}
+			if (!Tools.IsTaskChosen(owner, task, "Please choose a task first.", "Create Activity")) return;
 			FrmCreateChangeActivity form = new FrmCreateChangeActivity();
 			form.lblTask.Text = task.PRJ_NAME + " / " + task.TSK_NAME_VIRT;
 			if (form.ShowDialog(owner) == DialogResult.OK)

@@ -18,11 +18,7 @@ namespace Maple
 		/// </summary>
 		public static void CreateOneTask(Form owner, MapleDataSet.T_TASKSRow parent)
 		{
-			if (parent == null || parent.TSK_ID == -1)
-			{
-				MessageBox.Show(owner, "Please choose a project or a task first.", "Create Task");
-				return;
-			}
+			if (!Tools.IsTaskChosen(owner, parent, "Please choose a project or a task first.", "Create Task")) return;
 			FrmCreateTask form = new FrmCreateTask();
 			if (form.ShowDialog(owner) == DialogResult.OK)
 			{

@@ -62,11 +62,7 @@ namespace Maple
 		/// </summary>
 		public static void EditOneProject(Form owner, MapleDataSet.T_TASKSRow task)
 		{
-			if (task == null || task.TSK_ID == -1)
-			{
-				MessageBox.Show(owner, "Please choose a project or a task first.", "Change Project");
-				return;
-			}
+			if (!Tools.IsTaskChosen(owner, task, "Please choose a project or a task first.", "Change Project")) return;
 			MapleDataSet.T_PROJECTSRow project = MapleApp.TheApp.DB.GetOneProject(task.TSK_PRJ_ID);
 			FrmProjectInfo form = new FrmProjectInfo();
 			form.tbName.Text = project.PRJ_NAME;

@@ -18,11 +18,7 @@ namespace Maple
 		/// </summary>
 		public static void EditOneTask(Form owner, MapleDataSet.T_TASKSRow task)
 		{
-			if (task == null || task.TSK_ID == -1)
-			{
-				MessageBox.Show(owner, "Please choose a project or a task first.", "Change Task");
-				return;
-			}
+			if (!Tools.IsTaskChosen(owner, task, "Please choose a project or a task first.", "Change Task")) return;
 			if (task.IsTSK_PARENT_IDNull())
 			{
 				FrmProjectInfo.EditOneProject(owner, task);

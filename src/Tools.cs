@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Maple
 {
@@ -19,6 +20,17 @@ namespace Maple
 		{
 			// ExactTime is the only style.
 			return string.Format("{0:00}:{1:00}:{2:00}", (long)time.TotalHours, time.Minutes, time.Seconds);
+		}
+
+		/// <summary>
+		/// True when task is a task of a project; with none or "[All Projects]" (id -1) the text
+		/// asks the user to choose one first.
+		/// </summary>
+		public static bool IsTaskChosen(Form owner, MapleDataSet.T_TASKSRow task, string text, string caption)
+		{
+			if (task != null && task.TSK_ID != -1) return true;
+			MessageBox.Show(owner, text, caption);
+			return false;
 		}
 	}
 }
