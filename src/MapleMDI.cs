@@ -257,6 +257,7 @@ namespace Maple
 																						 this.menuItemReports});
 			this.menuTopMaple.MergeOrder = 150;
 			this.menuTopMaple.Text = "&MapleXP";
+			this.menuTopMaple.Popup += new System.EventHandler(this.menuTopView_Popup);
 			// 
 			// menuItemJopPad
 			// 
@@ -523,8 +524,8 @@ namespace Maple
 			this.menuItemToolbar.Checked = appToolbar.Visible;
 			this.menuItemStatusbar.Checked = appStatusBar.Visible;
 
-			// Check marks are refreshed each time the menu opens, because the bars and the job pad
-			// can change visibility elsewhere.
+			// Check marks are refreshed each time the View or MapleXP menu opens, because the bars
+			// and the job pad can change visibility elsewhere.
 			this.menuItemJopPad.Checked = JobPad.IsVisible;
 		}
 

@@ -101,6 +101,9 @@ namespace Maple.Tests
 			Assert.True(JobPad.IsVisible);
 			Assert.True(button.Pushed);
 			Assert.Equal("< no running task >", Helpers.Get<Label>(pad, "lblProject").Text);
+			MenuItem menu = Helpers.Get<MenuItem>(mMdi, "menuTopMaple");
+			Helpers.Call(menu, "OnPopup", EventArgs.Empty);
+			Assert.True(Helpers.Get<MenuItem>(mMdi, "menuItemJopPad").Checked);
 
 			DB.StartNewTaskQuick(mDesign.TSK_ID);
 			Assert.Equal("Alpha", Helpers.Get<Label>(pad, "lblProject").Text);
@@ -114,6 +117,8 @@ namespace Maple.Tests
 			pad.Close();
 			Assert.False(JobPad.IsVisible);
 			Assert.False(button.Pushed);
+			Helpers.Call(menu, "OnPopup", EventArgs.Empty);
+			Assert.False(Helpers.Get<MenuItem>(mMdi, "menuItemJopPad").Checked);
 
 			Helpers.Call(mMdi, "appToolbar_ButtonClick", null, new ToolBarButtonClickEventArgs(button));
 			Assert.True(JobPad.IsVisible && button.Pushed);
