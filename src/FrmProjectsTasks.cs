@@ -81,7 +81,7 @@ public class FrmProjectsTasks : System.Windows.Forms.Form
         if (disposing)
         {
             // Clearing the singleton here lets Create open a new window after this one closes by
-            // any route, not only through CloneWnd.
+            // any route, not only through CloseWnd.
             gSingleton = null;
 
             mProjectManager.Dispose();

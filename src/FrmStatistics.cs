@@ -736,8 +736,8 @@ namespace Maple {
                 gSingleton.LoadData();
             }
             catch {
-                // gSingleton stays set after a failed construction or load, so a later Create
-                // would only bring this disposed window to the front.
+                // Dispose clears gSingleton, so a later Create builds a new window instead of
+                // bringing this disposed one to the front.
                 if (gSingleton != null) {
                     gSingleton.Dispose();
                 }
