@@ -35,7 +35,7 @@ namespace Maple
 		private System.Windows.Forms.ToolBarButton tbbProjects;
 		private System.Windows.Forms.ToolBarButton tbbProjectsTasks;
 		private System.Windows.Forms.ToolBarButton tbbSep01;
-		private System.Windows.Forms.MenuItem menuItemJopPad;
+		private System.Windows.Forms.MenuItem menuItemJobPad;
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.ToolBarButton tbbTaskPad;
 		private System.Windows.Forms.ToolBarButton tbbSep02;
@@ -111,7 +111,7 @@ namespace Maple
 			this.menuItemToolbar = new System.Windows.Forms.MenuItem();
 			this.menuItemStatusbar = new System.Windows.Forms.MenuItem();
 			this.menuTopMaple = new System.Windows.Forms.MenuItem();
-			this.menuItemJopPad = new System.Windows.Forms.MenuItem();
+			this.menuItemJobPad = new System.Windows.Forms.MenuItem();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.menuItemProjects = new System.Windows.Forms.MenuItem();
 			this.menuItemProjectsTasks = new System.Windows.Forms.MenuItem();
@@ -248,7 +248,7 @@ namespace Maple
 			// 
 			this.menuTopMaple.Index = 3;
 			this.menuTopMaple.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						 this.menuItemJopPad,
+																						 this.menuItemJobPad,
 																						 this.menuItem1,
 																						 this.menuItemProjects,
 																						 this.menuItemProjectsTasks,
@@ -259,12 +259,12 @@ namespace Maple
 			this.menuTopMaple.Text = "&MapleXP";
 			this.menuTopMaple.Popup += new System.EventHandler(this.menuTopView_Popup);
 			// 
-			// menuItemJopPad
+			// menuItemJobPad
 			// 
-			this.menuItemJopPad.Index = 0;
-			this.menuItemJopPad.Shortcut = System.Windows.Forms.Shortcut.F2;
-			this.menuItemJopPad.Text = "&Job Pad";
-			this.menuItemJopPad.Click += new System.EventHandler(this.menuItemJopPad_Click);
+			this.menuItemJobPad.Index = 0;
+			this.menuItemJobPad.Shortcut = System.Windows.Forms.Shortcut.F2;
+			this.menuItemJobPad.Text = "&Job Pad";
+			this.menuItemJobPad.Click += new System.EventHandler(this.menuItemJobPad_Click);
 			// 
 			// menuItem1
 			// 
@@ -526,7 +526,7 @@ namespace Maple
 
 			// Check marks are refreshed each time the View or MapleXP menu opens, because the bars
 			// and the job pad can change visibility elsewhere.
-			this.menuItemJopPad.Checked = JobPad.IsVisible;
+			this.menuItemJobPad.Checked = JobPad.IsVisible;
 		}
 
 		private void menuItemToolbar_Click(object sender, System.EventArgs e)
@@ -614,7 +614,7 @@ namespace Maple
 			form.Dispose();
 		}
 
-		private void menuItemJopPad_Click(object sender, System.EventArgs e)
+		private void menuItemJobPad_Click(object sender, System.EventArgs e)
 		{
 			JobPad.ShowHide(this, tbbTaskPad);
 		}

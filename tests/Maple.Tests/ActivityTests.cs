@@ -96,14 +96,14 @@ namespace Maple.Tests
 		public void JobPadShowsTheRunningTaskAndStopEndsIt()
 		{
 			ToolBarButton button = Helpers.Get<ToolBarButton>(mMdi, "tbbTaskPad");
-			Helpers.Menu(mMdi, "menuItemJopPad");
+			Helpers.Menu(mMdi, "menuItemJobPad");
 			JobPad pad = Helpers.Open<JobPad>();
 			Assert.True(JobPad.IsVisible);
 			Assert.True(button.Pushed);
 			Assert.Equal("< no running task >", Helpers.Get<Label>(pad, "lblProject").Text);
 			MenuItem menu = Helpers.Get<MenuItem>(mMdi, "menuTopMaple");
 			Helpers.Call(menu, "OnPopup", EventArgs.Empty);
-			Assert.True(Helpers.Get<MenuItem>(mMdi, "menuItemJopPad").Checked);
+			Assert.True(Helpers.Get<MenuItem>(mMdi, "menuItemJobPad").Checked);
 
 			DB.StartNewTaskQuick(mDesign.TSK_ID);
 			Assert.Equal("Alpha", Helpers.Get<Label>(pad, "lblProject").Text);
@@ -118,7 +118,7 @@ namespace Maple.Tests
 			Assert.False(JobPad.IsVisible);
 			Assert.False(button.Pushed);
 			Helpers.Call(menu, "OnPopup", EventArgs.Empty);
-			Assert.False(Helpers.Get<MenuItem>(mMdi, "menuItemJopPad").Checked);
+			Assert.False(Helpers.Get<MenuItem>(mMdi, "menuItemJobPad").Checked);
 
 			Helpers.Call(mMdi, "appToolbar_ButtonClick", null, new ToolBarButtonClickEventArgs(button));
 			Assert.True(JobPad.IsVisible && button.Pushed);
@@ -190,7 +190,7 @@ namespace Maple.Tests
 		[Fact]
 		public void CloseDatabaseClosesTheseWindowsAndThePad()
 		{
-			Helpers.Menu(mMdi, "menuItemJopPad");
+			Helpers.Menu(mMdi, "menuItemJobPad");
 			Helpers.Menu(mMdi, "menuItemActivityRecord");
 			Helpers.Menu(mMdi, "menuItemReports");
 			Helpers.Menu(mMdi, "mnFileCloseDb");

@@ -118,7 +118,7 @@ namespace Maple.Tests
 			DB.CreateTask(root, "Design", "");
 			DB.CreateTask(root, "Build", "");
 			Helpers.Menu(mMdi, "menuItemProjectsTasks");
-			Helpers.Menu(mMdi, "menuItemJopPad");
+			Helpers.Menu(mMdi, "menuItemJobPad");
 			Helpers.Menu(mMdi, "menuItemActivityRecord");
 			Helpers.Menu(mMdi, "menuItemReports");
 			FrmProjectsTasks window = Helpers.Open<FrmProjectsTasks>();
